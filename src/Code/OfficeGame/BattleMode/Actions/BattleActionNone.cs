@@ -1,0 +1,21 @@
+using Code.OfficeGame.BattleMode.Actions.Deciders;
+
+namespace Code.OfficeGame.BattleMode.Actions
+{
+    public class BattleActionNone : BattleAction
+    {
+        public override bool Tick(float tickDelta,
+            EntityProperties entity,
+            BattleActionDecisionResult battleActionDecisionResult,
+            BattleActionData battleActionData)
+        {
+            return true;
+        }
+
+        public override BattleActionType ActionType => BattleActionType.None;
+        public override DeciderType DeciderType => DeciderType.AsIs;
+
+        public override BattleActionData MountAndGetFrames(EntityProperties entity, BattleActionDecisionResult result) =>
+            new NoneBattleActionData();
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Code.OfficeGame.BattleMode.HitBoxes
+{
+    public class EntityHitBoxes : MonoBehaviour
+    {
+        [SerializeField] private Dictionary<HitBoxPartType, BoxCollider> bodyParts;
+
+        private readonly Collider[] _hitResults = new Collider[8];
+        private LayerMask _hitBoxLayerMask;
+        private void Awake()
+        {
+            foreach (var bodyPart in bodyParts.Values)
+            {
+                bodyPart.enabled = false;
+            }
+            _hitBoxLayerMask = LayerMask.GetMask("HitBox");
+        }
+
+        public void CheckHitsForCurrentFrame(System.Action<Collider> onNewTargetHit, HitBoxPartType hitBoxPartType)
+        {
+            var collider = bodyParts[hitBoxPartType];
+            var localTransform = collider.transform;
+            Vector3 center = localTransform.TransformPoint(collider.center); // ← используем transform триггера
+            Vector3 halfExtents = Vector3.Scale(collider.size * 0.5f, localTransform.lossyScale); // ← учитываем scale
+            
+            var hitCount = Physics.OverlapBoxNonAlloc(
+                center,
+                halfExtents,
+                _hitResults,
+                localTransform.rotation,
+                _hitBoxLayerMask,
+                QueryTriggerInteraction.Collide
+            );
+
+            for (var i = 0; i < hitCount; i++)
+            {
+                var hit = _hitResults[i];
+                Debug.Log($"Попадание по {hit.name}");
+                if (hit.transform.root == transform.root) continue;
+                onNewTargetHit?.Invoke(hit);
+            }
+        }
+    }
+}
