@@ -81,7 +81,7 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override BattleActionData GetSnapshot()
         {
-            var data = new AttackBattleActionData
+            var data = new StuggerActionData
             {
                 TotalFrames = TotalFrames,
                 CurrentFrame = CurrentFrame,
@@ -91,7 +91,7 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override void RestoreSnapshot(BattleActionData snapshot)
         {
-            if (snapshot is not AttackBattleActionData data) return;
+            if (snapshot is not StuggerActionData data) return;
             TotalFrames = data.TotalFrames;
             CurrentFrame = data.CurrentFrame;
         }

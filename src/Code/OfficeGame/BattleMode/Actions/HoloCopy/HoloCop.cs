@@ -45,7 +45,7 @@ namespace Code.OfficeGame.BattleMode.Actions.HoloCopy
             animator.transform.localPosition = Vector3.zero;
             animator.transform.localRotation = Quaternion.identity;
             
-            originMotor.SetPositionAndRotation(_initialMotorPosition, _initialMotorRotation, true);
+            motor.SetPositionAndRotation(_initialMotorPosition, _initialMotorRotation, true);
             Physics.SyncTransforms();
         }
 

@@ -1,0 +1,10 @@
+namespace Code.Infrastructure.Input
+{
+    public enum PlayerAction
+    {
+        SelectPosition,
+        ConfirmPosition,
+        CancelPosition,
+        MarkPosition
+    }
+}

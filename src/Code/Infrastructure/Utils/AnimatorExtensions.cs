@@ -1,0 +1,19 @@
+using Code.OfficeGame.BattleMode.Actions;
+using UnityEngine;
+
+namespace Code.Infrastructure.Utils
+{
+    public static class AnimatorExtensions
+    {
+        public static AnimatorSnapshot GetSnapshot(this Animator animator) => AnimatorSnapshot.GetSnapshot(animator);
+
+        public static void RestoreSnapshot(this Animator animator, AnimatorSnapshot snapshot) =>
+            snapshot.RestoreTo(animator);
+
+        public static void ResetAnimatorPosition(this Animator animator)
+        {
+            animator.transform.localPosition = Vector3.zero;
+            animator.transform.localRotation = Quaternion.identity;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Code.OfficeGame.BattleMode.Actions.Deciders
+{
+    public enum DeciderType
+    {
+        AsIs,
+        Position
+    }
+}

@@ -1,0 +1,12 @@
+namespace Code.OfficeGame.BattleMode.HitBoxes
+{
+    public enum HitBoxPartType
+    {
+        Head,
+        Body,
+        LeftHand,
+        RightHand,
+        LeftFoot,
+        RightFoot
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.AnimationClip: a named animation asset.
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+    }
+}

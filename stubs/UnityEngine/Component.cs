@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.Component: a part of a GameObject.
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject.transform;
+
+        public override string name
+        {
+            get => gameObject.name;
+            set => gameObject.name = value;
+        }
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+    }
+}

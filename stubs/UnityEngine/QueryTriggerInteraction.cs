@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.QueryTriggerInteraction.
+namespace UnityEngine
+{
+    public enum QueryTriggerInteraction
+    {
+        Collide
+    }
+}
