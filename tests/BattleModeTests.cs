@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Code.OfficeGame.BattleMode.Actions;
+using Code.OfficeGame.BattleMode.Actions.Player;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,7 +30,7 @@ namespace OfficeGame.Tests
         private bool PanelOpen => _scene.DecisionPanel.gameObject.activeSelf;
         private string Frame => _scene.TimelinePanel.frameText.text;
         private static AnimatorStateInfo State(EntityProperties entity) => entity.animator.GetCurrentAnimatorStateInfo(0);
-        private static Vector3[] Markers => Object.FindObjectsOfType<Code.OfficeGame.BattleMode.Actions.Player.PlayerDecisionMarker>()
+        private static Vector3[] Markers => Object.FindObjectsOfType<PlayerDecisionMarker>()
             .Select(m => m.transform.position).ToArray();
 
         private static void AssertNear(Vector3 expected, Vector3 actual, float tolerance = 0.001f) =>
@@ -54,6 +55,11 @@ namespace OfficeGame.Tests
 
             Play("click Wait", "frames 3");
             Assert.False(PanelOpen);
+
+            var frame = Frame;
+            Object.Destroy(_scene.EntryPoint.gameObject);
+            Play("frames 10");
+            Assert.Equal(frame, Frame);
         }
 
         [Fact]
