@@ -42,7 +42,7 @@ namespace UnityEngine
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
             Components.Add(component);
-            if (component is MonoBehaviour behaviour && transform is not null && activeInHierarchy)
+            if (component is MonoBehaviour behaviour && activeInHierarchy)
                 behaviour.Activate();
             return component;
         }
