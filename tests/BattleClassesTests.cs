@@ -83,7 +83,7 @@ namespace OfficeGame.Tests
             Box("Bystander", new Vector3(5f, 1f, 0f));
             Box("Wall", new Vector3(0f, 1f, 1.2f), layer: "Environment");
             var hitBoxes = attacker.AddComponent<EntityHitBoxes>();
-            SetField(hitBoxes, "bodyParts", new Dictionary<HitBoxPartType, BoxCollider> { [HitBoxPartType.RightHand] = fist });
+            SetField(hitBoxes, "bodyParts", new List<HitBoxPart> { new() { PartType = HitBoxPartType.RightHand, Collider = fist } });
             attacker.SetActive(true);
 
             var hits = new List<Collider>();

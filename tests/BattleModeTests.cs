@@ -147,5 +147,15 @@ namespace OfficeGame.Tests
             Play("press ConfirmPosition", "frames 2", "frames 100");
             Assert.Equal("45", Frame);
         }
+
+        [Fact]
+        public void PreviewStopsAndPutsEntitiesBackWhenTheBattleModeIsDestroyed()
+        {
+            Play("frames 1", "click Wait", "frames 2", "click Move", "frames 2", "aim 3 4", "press MarkPosition",
+                "press SelectPosition", "frames 10");
+            Object.Destroy(_scene.EntryPoint.gameObject);
+            Play("frames 60");
+            Assert.Equal(new Vector3(3f, 0f, 0f), _scene.Buddy.transform.position);
+        }
     }
 }

@@ -47,7 +47,7 @@ namespace OfficeGame.Tests
         {
             var movement = new MovementBattleActionData { TotalFrames = 10, Corners = new[] { Vector3.zero, Vector3.one }, CurrentCornerIndex = 1 };
             var stagger = new StuggerActionData { TotalFrames = 45, CurrentFrame = 7 };
-            var wait = new WaitBattleActionData { TotalFrames = 3, WaitFrames = 120 };
+            var wait = new WaitBattleActionData { TotalFrames = 3, WaitFrames = 120, StartedWaiting = true };
             var attack = new AttackBattleActionData { TotalFrames = 30, CurrentFrame = 4 };
             var snapshots = new[] { movement.GetSnapshot(), stagger.GetSnapshot(), wait.GetSnapshot(), attack.GetSnapshot() };
 
@@ -55,6 +55,7 @@ namespace OfficeGame.Tests
             movement.CurrentCornerIndex = 2;
             stagger.CurrentFrame = 40;
             wait.WaitFrames = 1;
+            wait.StartedWaiting = false;
             attack.CurrentFrame = 20;
             movement.RestoreSnapshot(snapshots[0]);
             stagger.RestoreSnapshot(snapshots[1]);
@@ -64,7 +65,7 @@ namespace OfficeGame.Tests
             Assert.Equal(new[] { typeof(MovementBattleActionData), typeof(StuggerActionData), typeof(WaitBattleActionData), typeof(AttackBattleActionData) },
                 Array.ConvertAll(snapshots, s => s.GetType()));
             Assert.Equal((Vector3.one, 1), (movement.Corners[1], movement.CurrentCornerIndex));
-            Assert.Equal((7, 120, 4), (stagger.CurrentFrame, wait.WaitFrames, attack.CurrentFrame));
+            Assert.Equal((7, 120, true, 4), (stagger.CurrentFrame, wait.WaitFrames, wait.StartedWaiting, attack.CurrentFrame));
         }
 
         [Fact]

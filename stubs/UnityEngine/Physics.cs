@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance,
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance,
             int layerMask)
         {
             direction /= direction.magnitude;
@@ -33,10 +33,8 @@ namespace UnityEngine
                 nearest = near;
                 hitCollider = collider;
             }
-            if (hitCollider == null || results.Length == 0)
-                return 0;
-            results[0] = new RaycastHit { point = origin + direction * nearest, collider = hitCollider };
-            return 1;
+            hitInfo = hitCollider == null ? default : new RaycastHit { point = origin + direction * nearest, collider = hitCollider };
+            return hitCollider != null;
         }
 
         public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results,

@@ -109,6 +109,7 @@ namespace Code.OfficeGame.BattleMode.Actions
             {
                 TotalFrames = TotalFrames,
                 WaitFrames = WaitFrames,
+                StartedWaiting = StartedWaiting,
             };
         }
 
@@ -117,6 +118,7 @@ namespace Code.OfficeGame.BattleMode.Actions
             TotalFrames = snapshot.TotalFrames;
             if (snapshot is not WaitBattleActionData data) return;
             WaitFrames = data.WaitFrames;
+            StartedWaiting = data.StartedWaiting;
         }
     }
 }

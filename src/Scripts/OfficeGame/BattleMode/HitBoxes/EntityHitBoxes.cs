@@ -1,17 +1,21 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Code.OfficeGame.BattleMode.HitBoxes
 {
     public class EntityHitBoxes : MonoBehaviour
     {
-        [SerializeField] private Dictionary<HitBoxPartType, BoxCollider> bodyParts;
+        [SerializeField] private List<HitBoxPart> bodyParts;
+
+        private Dictionary<HitBoxPartType, BoxCollider> _bodyParts;
 
         private readonly Collider[] _hitResults = new Collider[8];
         private LayerMask _hitBoxLayerMask;
         private void Awake()
         {
-            foreach (var bodyPart in bodyParts.Values)
+            _bodyParts = bodyParts.ToDictionary(x => x.PartType, x => x.Collider);
+            foreach (var bodyPart in _bodyParts.Values)
             {
                 bodyPart.enabled = false;
             }
@@ -20,7 +24,7 @@ namespace Code.OfficeGame.BattleMode.HitBoxes
 
         public void CheckHitsForCurrentFrame(System.Action<Collider> onNewTargetHit, HitBoxPartType hitBoxPartType)
         {
-            var collider = bodyParts[hitBoxPartType];
+            var collider = _bodyParts[hitBoxPartType];
             var localTransform = collider.transform;
             Vector3 center = localTransform.TransformPoint(collider.center); // ← используем transform триггера
             Vector3 halfExtents = Vector3.Scale(collider.size * 0.5f, localTransform.lossyScale); // ← учитываем scale

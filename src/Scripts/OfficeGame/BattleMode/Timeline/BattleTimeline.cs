@@ -274,7 +274,7 @@ namespace Code.OfficeGame.BattleMode.Timeline
 
                 var deciderType = _battleActions[decidedActionType].DeciderType;
                 _battleActionDeciders[deciderType].MountDecider();
-                var previewCancellationToken = new CancellationTokenSource();
+                var previewCancellationToken = CancellationTokenSource.CreateLinkedTokenSource(ctx);
                 while (!ctx.IsCancellationRequested)
                 {
                     Cursor.lockState = CursorLockMode.Locked;
@@ -289,7 +289,7 @@ namespace Code.OfficeGame.BattleMode.Timeline
                     {
                         _actionDecisionResults[entityId] = decisionResult;
                         _battleActionDatas[entityId] = actionData;
-                        previewCancellationToken = new CancellationTokenSource();
+                        previewCancellationToken = CancellationTokenSource.CreateLinkedTokenSource(ctx);
                         PreviewBattleLoopAsync(actionData.TotalFrames, _entities, previewCancellationToken.Token).Forget();
                     }
                     else

@@ -25,7 +25,6 @@ namespace Code.OfficeGame.BattleMode.Actions.Deciders
         private PlayerDecisionMarker _playerDecisionMarker;
         private PlayerDecisionMarker _playerLockedDecisionMarker;
         
-        private RaycastHit[] _hitBuffer = new RaycastHit[1];
         private CancellationTokenSource _waitForEnterTokenSource;
 
         private BattleActionDecisionResultCode _decisionResultCode;
@@ -130,17 +129,15 @@ namespace Code.OfficeGame.BattleMode.Actions.Deciders
             Vector3 direction =
                 _cameraStateMachine.Camera.transform.forward;
 
-            int hits = Physics.RaycastNonAlloc(
+            bool hits = Physics.Raycast(
                 origin,
                 direction,
-                _hitBuffer,
+                out var hit,
                 Mathf.Infinity,
                 _navMeshMask);
 
-            if (hits == 0)
+            if (!hits)
                 return;
-
-            var hit = _hitBuffer[0];
 
             _playerDecisionMarker.MoveMarker(hit.point);
             _lastViewedPosition = hit.point;
