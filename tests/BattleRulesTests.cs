@@ -100,13 +100,19 @@ namespace OfficeGame.Tests
         [Fact]
         public void MoveToWhereTheEntityStandsTakesNoFrames()
         {
-            var hero = new BattleScene().Hero;
+            var scene = new BattleScene();
+            var hero = scene.Hero;
             var move = new BattleActionMove();
             var data = move.MountAndGetFrames(hero, new PositionBattleActionDeciderResult { Position = new Vector3(0.1f, 0f, 0f) });
 
             Assert.Equal(0, data.TotalFrames);
             Assert.True(move.Tick(BattleTimeline.TickDelta, hero, null, data));
             Assert.Equal(Vector3.zero, hero.transform.position);
+
+            foreach (var command in new[] { "frames 1", "click Move", "frames 2", "aim 0.1 0", "press MarkPosition",
+                         "press SelectPosition", "frames 5", "press ConfirmPosition", "frames 2", "click Wait", "frames 3" })
+                scene.Run(command);
+            Assert.Equal(("1", Vector3.zero), (scene.TimelinePanel.frameText.text, hero.transform.position));
         }
     }
 }

@@ -130,7 +130,7 @@ namespace Code.OfficeGame.BattleMode.Timeline
 
                 try
                 {
-                    await PlayTimelineForCertainFrames(frameCount, ctx).AttachExternalCancellation(ctx);
+                    await PlayTimelineForCertainFrames(Math.Max(frameCount, 1), ctx).AttachExternalCancellation(ctx);
                 }
                 finally
                 {
