@@ -1,4 +1,5 @@
 using Code.Game.Gameplay.Player;
+using Code.OfficeGame.BattleMode.Timeline;
 using KinematicCharacterController;
 using UnityEngine;
 
@@ -240,11 +241,9 @@ namespace Code.OfficeGame.BattleMode.Actions
             float movementDistance =
                 Mathf.Max(0f, totalDistance - StoppingDistance);
 
-            float deltaTime = 1f / 60f;
-
             float maximumDistancePerFrame =
                 movementController.MaxStableMoveSpeed *
-                deltaTime;
+                BattleTimeline.TickDelta;
 
             if (maximumDistancePerFrame <= 0.0001f)
                 return 0;

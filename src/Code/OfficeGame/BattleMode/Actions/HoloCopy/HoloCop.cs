@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using Code.Game.Gameplay.Player;
+using Code.OfficeGame.BattleMode.Timeline;
 using Cysharp.Threading.Tasks;
 using KinematicCharacterController;
 using UnityEngine;
@@ -53,7 +54,7 @@ namespace Code.OfficeGame.BattleMode.Actions.HoloCopy
         {
             _action = action;
             
-            const float fixedTimeStep = 1f / 60f;
+            const float fixedTimeStep = BattleTimeline.TickDelta;
 
             float accumulator = 0f;
             
