@@ -11,9 +11,9 @@ namespace Code.OfficeGame.BattleMode.Actions
         private int EntryStateHash => UnityEngine.Animator.StringToHash("WalkBlend");
         private int StuggerStateHash => UnityEngine.Animator.StringToHash("Stugger");
 
-        public BattleActionStugger(MultipleConfig<BattleActionParameters> actionData) =>
+        public BattleActionStugger(MultipleConfig<BattleActionParameters> config) =>
             _actionParameters =
-                actionData.Configs.SingleOrDefault(x => x.ActionType == ActionType);
+                config.Configs.SingleOrDefault(x => x.ActionType == ActionType);
 
         public override BattleActionType ActionType => BattleActionType.Stugger;
         public override DeciderType DeciderType => DeciderType.AsIs;
@@ -32,17 +32,17 @@ namespace Code.OfficeGame.BattleMode.Actions
             BattleActionDecisionResult battleActionDecisionResult,
             BattleActionData battleActionData)
         {
-            if (battleActionData is not StuggerActionData moveActionData)
+            if (battleActionData is not StuggerActionData stuggerActionData)
                 return true;
 
-            if (moveActionData.CurrentFrame == 0)
+            if (stuggerActionData.CurrentFrame == 0)
             {
                 entity.animator.Play(StuggerStateHash, layer: 0, normalizedTime: 0);
             }
 
-            moveActionData.CurrentFrame++;
+            stuggerActionData.CurrentFrame++;
 
-            if (moveActionData.CurrentFrame >= _actionParameters.TotalFrames)
+            if (stuggerActionData.CurrentFrame >= _actionParameters.TotalFrames)
             {
                 entity.animator
                     .Play(EntryStateHash, layer: 0, normalizedTime: 0);

@@ -187,9 +187,9 @@ namespace Code.OfficeGame.BattleMode.Timeline
                     {
                         foreach (var entity in readyEntities)
                         {
-                            EntityId entityID = entity.GetEntityId();
-                            _battleActionDatas.Remove(entityID);
-                            _actionDecisionResults.Remove(entityID);
+                            EntityId entityId = entity.GetEntityId();
+                            _battleActionDatas.Remove(entityId);
+                            _actionDecisionResults.Remove(entityId);
                         }
                     }
                 }
@@ -274,7 +274,7 @@ namespace Code.OfficeGame.BattleMode.Timeline
 
                 var deciderType = _battleActions[decidedActionType].DeciderType;
                 _battleActionDeciders[deciderType].MountDecider();
-                var previewCancellationToken = CancellationTokenSource.CreateLinkedTokenSource(ctx);
+                var previewCancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(ctx);
                 while (!ctx.IsCancellationRequested)
                 {
                     Cursor.lockState = CursorLockMode.Locked;
@@ -283,14 +283,14 @@ namespace Code.OfficeGame.BattleMode.Timeline
                     decisionResult = await _battleActionDeciders[deciderType].GetDecision();
                     decisionResult.ActionType = decidedActionType;
                     actionData = _battleActions[decidedActionType].MountAndGetFrames(entity, decisionResult);
-                    previewCancellationToken.Cancel();
-                    previewCancellationToken.Dispose();
+                    previewCancellationTokenSource.Cancel();
+                    previewCancellationTokenSource.Dispose();
                     if (decisionResult.ResultCode == BattleActionDecisionResultCode.Deciding)
                     {
                         _actionDecisionResults[entityId] = decisionResult;
                         _battleActionDatas[entityId] = actionData;
-                        previewCancellationToken = CancellationTokenSource.CreateLinkedTokenSource(ctx);
-                        PreviewBattleLoopAsync(actionData.TotalFrames, _entities, previewCancellationToken.Token).Forget();
+                        previewCancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(ctx);
+                        PreviewBattleLoopAsync(actionData.TotalFrames, _entities, previewCancellationTokenSource.Token).Forget();
                     }
                     else
                     {

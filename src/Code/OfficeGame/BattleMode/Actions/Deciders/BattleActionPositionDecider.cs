@@ -108,7 +108,7 @@ namespace Code.OfficeGame.BattleMode.Actions.Deciders
             IsMounted = true;
         }
 
-        private void CancelPosition(InputAction.CallbackContext obj)
+        private void CancelPosition(InputAction.CallbackContext input)
         {
             _decisionResultCode = BattleActionDecisionResultCode.CancelDecision;
             _waitForEnterTokenSource?.Cancel();
