@@ -8,12 +8,11 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override BattleActionData GetSnapshot()
         {
-            var data = new AttackBattleActionData
+            return new AttackBattleActionData
             {
                 TotalFrames = TotalFrames,
                 CurrentFrame = CurrentFrame,
             };
-            return data;
         }
 
         public override void RestoreSnapshot(BattleActionData snapshot)

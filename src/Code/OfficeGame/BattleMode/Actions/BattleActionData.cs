@@ -81,12 +81,11 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override BattleActionData GetSnapshot()
         {
-            var data = new StuggerActionData
+            return new StuggerActionData
             {
                 TotalFrames = TotalFrames,
                 CurrentFrame = CurrentFrame,
             };
-            return data;
         }
 
         public override void RestoreSnapshot(BattleActionData snapshot)

@@ -39,12 +39,10 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override BattleActionData MountAndGetFrames(EntityProperties entity, BattleActionDecisionResult result)
         {
-            var data = new WaitBattleActionData
+            return new WaitBattleActionData
             {
                 WaitFrames = 120
             };
-
-            return data;
         }
     }
 }

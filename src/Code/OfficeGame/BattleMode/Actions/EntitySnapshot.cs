@@ -12,13 +12,12 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public static EntitySnapshot GetSnapshot(EntityProperties entityProperties)
         {
-            var snapshot = new EntitySnapshot
+            return new EntitySnapshot
             {
                 Position = entityProperties.KinematicCharacterMotor.TransientPosition,
                 Rotation = entityProperties.KinematicCharacterMotor.TransientRotation,
                 AnimatorSnapshot = entityProperties.animator.GetSnapshot()
             };
-            return snapshot;
         }
 
         public static void RestoreSnapshot(EntityProperties entityProperties, EntitySnapshot snapshot)

@@ -17,14 +17,13 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override BattleActionDecisionResult GetSnapshot()
         {
-            var clone = new PositionBattleActionDeciderResult
+            return new PositionBattleActionDeciderResult
             {
                 Position = Position,
                 Rotation = Rotation,
                 ActionType = ActionType,
                 ResultCode = ResultCode
             };
-            return clone;
         }
 
         public override void RestoreSnapshot(BattleActionDecisionResult snapshot)
@@ -43,14 +42,12 @@ namespace Code.OfficeGame.BattleMode.Actions
 
         public override BattleActionDecisionResult GetSnapshot()
         {
-            var clone = new FrameBattleActionDeciderResult
+            return new FrameBattleActionDeciderResult
             {
                 FrameCount = FrameCount,
                 ActionType = ActionType,
                 ResultCode = ResultCode
             };
-
-            return clone;
         }
 
         public override void RestoreSnapshot(BattleActionDecisionResult snapshot)
@@ -66,14 +63,11 @@ namespace Code.OfficeGame.BattleMode.Actions
     {
         public override BattleActionDecisionResult GetSnapshot()
         {
-            AsIsBattleActionDeciderResult snapshot = new AsIsBattleActionDeciderResult()
+            return new AsIsBattleActionDeciderResult
             {
                 ActionType = ActionType,
                 ResultCode = ResultCode
-
             };
-
-            return snapshot;
         }
 
         public override void RestoreSnapshot(BattleActionDecisionResult snapshot)

@@ -39,8 +39,6 @@ namespace Code.OfficeGame.BattleMode.Actions.HoloCopy
 
         private void ReturnToSnapshot()
         {
-            var originalRootMotionState = animator.applyRootMotion;
-            
             animator.Play(_initialAnimationState,0,_initialNormalizedTime);
             animator.Update(0f);
             animator.transform.localPosition = Vector3.zero;
